@@ -448,7 +448,7 @@ public class GameController : MonoBehaviour
         mTotalPoints += points;
     }
 
-    private SpriteMesh createSpriteMesh(tk2dSprite sprite, GameObject obj)
+    public SpriteMesh createSpriteMesh(tk2dSprite sprite, GameObject obj)
     {
         // Get the sprite definition.
         tk2dSpriteDefinition currentSprite = sprite.GetCurrentSpriteDef();
@@ -516,7 +516,7 @@ public class GameController : MonoBehaviour
         return mesh;
     }
 
-    private void createMeshHierarchy(GameObject obj, SpriteMesh parent)
+    public void createMeshHierarchy(GameObject obj, SpriteMesh parent)
     {
         for (int i = 0; i < obj.transform.childCount; ++i)
         {

@@ -106,6 +106,8 @@ public partial class SpriteMesh : MonoBehaviour {
 	
 	public void outlineMesh()
 	{
+		createEdges();
+		createOutsideEdges();
 	}
 	
 	protected void reCreate()
