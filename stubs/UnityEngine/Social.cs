@@ -57,7 +57,8 @@ namespace UnityEngine
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
-            sScores[board] = score;
+            if (sPlayer.authenticated)
+                sScores[board] = score;
             callback(sPlayer.authenticated);
         }
 
@@ -69,7 +70,8 @@ namespace UnityEngine
 
         public static void ReportProgress(string id, double progress, Action<bool> callback)
         {
-            sAchievements[id] = progress;
+            if (sPlayer.authenticated)
+                sAchievements[id] = progress;
             callback(sPlayer.authenticated);
         }
 
