@@ -13,15 +13,15 @@ namespace ChartboostSDK
 
     public class Chartboost : MonoBehaviour
     {
-        static int sCached;
+        static int mCached;
 
-        public static void cacheInterstitial(CBLocation location) { ++sCached; }
-        public static bool hasInterstitial(CBLocation location) { return sCached > 0; }
+        public static void cacheInterstitial(CBLocation location) { ++mCached; }
+        public static bool hasInterstitial(CBLocation location) { return mCached > 0; }
 
         public static void showInterstitial(CBLocation location)
         {
             Console.WriteLine("ad: interstitial");
-            --sCached;
+            --mCached;
         }
     }
 }

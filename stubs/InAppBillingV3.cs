@@ -8,12 +8,12 @@ namespace com.quarilia.framework
 {
     public class InAppBillingV3
     {
-        static bool sPaid;
+        static bool mPaid;
 
         public InAppBillingV3(string key) { }
 
         /// <summary>For tests only: purchases from now on answer "success".</summary>
-        public static void answerPaid(bool paid) { sPaid = paid; }
+        public static void answerPaid(bool paid) { mPaid = paid; }
 
         public void init() { }
         public void onDestroy() { }
@@ -24,7 +24,7 @@ namespace com.quarilia.framework
 
         public void addInappBuyRequest(string productId)
         {
-            string answer = productId + (sPaid ? ";success" : ";failed");
+            string answer = productId + (mPaid ? ";success" : ";failed");
             Engine.after(1f, () => Engine.find("InAppManager").SendMessage("onTransactionComplete", answer));
         }
     }

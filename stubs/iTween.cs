@@ -15,7 +15,7 @@ public class iTween : MonoBehaviour
     Kind mKind;
     Hashtable mArgs;
     float mDelay, mTime = 1f, mElapsed;
-    bool mStarted, mDone;
+    bool mRunning, mDone;
     Vector3 mFrom, mTo;
     Quaternion mFromRotation;
     Renderer[] mRenderers;
@@ -60,7 +60,7 @@ public class iTween : MonoBehaviour
 
     void begin()
     {
-        mStarted = true;
+        mRunning = true;
         switch (mKind)
         {
         case Kind.Fade:
@@ -141,7 +141,7 @@ public class iTween : MonoBehaviour
             mDelay -= Time.deltaTime;
             return;
         }
-        if (!mStarted)
+        if (!mRunning)
             begin();
         mElapsed += Time.deltaTime;
         float p = mTime > 0f ? Mathf.Clamp01(mElapsed / mTime) : 1f;

@@ -12,31 +12,31 @@ using Xunit;
 
 public abstract class Play
 {
-    static string sPrefs = Path.Combine(Path.GetTempPath(), "playerprefs-tests.txt");
+    static string mPrefs = Path.Combine(Path.GetTempPath(), "playerprefs-tests.txt");
     // The static fields of the engine stand-in, the game and the host before anything ran.
-    static Dictionary<FieldInfo, object> sFirst;
+    static Dictionary<FieldInfo, object> mFirst;
     protected StringWriter output = new StringWriter();
 
     // Starts the program anew (a new run of the host), with the PlayerPrefs it saved.
     protected void restart()
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS", sPrefs);
-        if (sFirst == null)
+        Environment.SetEnvironmentVariable("PLAYERPREFS", mPrefs);
+        if (mFirst == null)
         {
-            sFirst = new Dictionary<FieldInfo, object>();
+            mFirst = new Dictionary<FieldInfo, object>();
             foreach (Assembly a in new[] { typeof(Engine).Assembly, typeof(GameController).Assembly, typeof(Scenes).Assembly })
                 foreach (Type t in a.GetTypes())
                     if (!t.IsGenericTypeDefinition && !t.IsDefined(typeof(CompilerGeneratedAttribute)))
                         foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                             if (!f.IsLiteral && !f.IsInitOnly)
-                                sFirst[f] = f.GetValue(null);
+                                mFirst[f] = f.GetValue(null);
         }
-        foreach (KeyValuePair<FieldInfo, object> first in sFirst)
+        foreach (KeyValuePair<FieldInfo, object> first in mFirst)
         {
             object v = first.Value;
             first.Key.SetValue(null, v == null || v is string || v.GetType().IsValueType ? v : Activator.CreateInstance(v.GetType(), true));
         }
-        foreach (string line in File.ReadAllLines(sPrefs))
+        foreach (string line in File.ReadAllLines(mPrefs))
             PlayerPrefs.SetInt(line.Split('=')[0], int.Parse(line.Split('=')[1]));
         Console.SetOut(output);
         Scenes.Register();
@@ -45,7 +45,7 @@ public abstract class Play
 
     protected void start(params string[] prefs)
     {
-        File.WriteAllLines(sPrefs, prefs);
+        File.WriteAllLines(mPrefs, prefs);
         restart();
     }
 

@@ -2,7 +2,6 @@
 // materials, meshes, colliders that raycasts test in x/y, the orthographic camera (1 unit = 1
 // pixel), audio that prints what starts, Animation, ParticleSystem and TextMesh.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -70,11 +69,10 @@ namespace UnityEngine
         public Vector3[] normals;
         public Color[] colors;
         public Bounds bounds;
-        MeshTopology mTopology = MeshTopology.Triangles;
 
+        // Only triangles take part in raycasts; lines are drawn and nothing else.
         public void SetIndices(int[] indices, MeshTopology topology, int submesh)
         {
-            mTopology = topology;
             if (topology == MeshTopology.Triangles)
                 triangles = indices;
         }

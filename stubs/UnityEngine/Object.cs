@@ -2,14 +2,13 @@
 // and the attributes the game's scripts use. Lifetime and messages are driven by Engine.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
     public class Object
     {
-        static int sNextId;
-        internal int mId = ++sNextId;
+        static int mNextId;
+        internal int mId = ++mNextId;
         internal bool mDestroyed;
         string mName = "";
 
@@ -36,7 +35,7 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type type)
         {
             List<Object> found = new List<Object>();
-            foreach (GameObject go in Engine.sObjects)
+            foreach (GameObject go in Engine.mObjects)
                 if (go.activeInHierarchy)
                     foreach (Component c in go.mComponents)
                         if (type.IsInstanceOfType(c))
@@ -140,7 +139,6 @@ namespace UnityEngine
         public override string name { get { return mGameObject.name; } set { mGameObject.name = value; } }
         public T GetComponent<T>() where T : class { return mGameObject.GetComponent<T>(); }
         public T[] GetComponentsInChildren<T>() where T : class { return mGameObject.GetComponentsInChildren<T>(); }
-        public T GetComponentInChildren<T>() where T : class { return mGameObject.GetComponentInChildren<T>(); }
 
         // Size of what the component draws, in its own space; Renderer.bounds asks for it.
         internal virtual bool localBounds(out Bounds bounds) { bounds = new Bounds(); return false; }

@@ -20,26 +20,26 @@ namespace UnityEngine
 
     public static class Input
     {
-        static bool sHeld, sDown, sUp, sBack;
+        static bool mHeld, mDown, mUp, mBack;
 
         public static Vector3 mousePosition { get; private set; }
-        public static bool GetMouseButtonDown(int button) { return sDown; }
-        public static bool GetMouseButtonUp(int button) { return sUp; }
-        public static bool GetKeyUp(KeyCode key) { return sBack; }
+        public static bool GetMouseButtonDown(int button) { return mDown; }
+        public static bool GetMouseButtonUp(int button) { return mUp; }
+        public static bool GetKeyUp(KeyCode key) { return mBack; }
 
         /// <summary>The touch for the next frame: where it is and whether it is held.</summary>
         public static void SetTouch(Vector3 position, bool held)
         {
             mousePosition = position;
-            sDown = held && !sHeld;
-            sUp = !held && sHeld;
-            sHeld = held;
+            mDown = held && !mHeld;
+            mUp = !held && mHeld;
+            mHeld = held;
         }
 
         /// <summary>The back key comes up in the next frame.</summary>
-        public static void PressBack() { sBack = true; }
+        public static void PressBack() { mBack = true; }
 
-        internal static void endFrame() { sDown = sUp = sBack = false; }
+        internal static void endFrame() { mDown = mUp = mBack = false; }
     }
 
     public static class Screen
@@ -67,14 +67,14 @@ namespace UnityEngine
     // Kept in memory; Save writes them to playerprefs.txt, or to the file PLAYERPREFS names.
     public static class PlayerPrefs
     {
-        static string sPath = Environment.GetEnvironmentVariable("PLAYERPREFS") ?? "playerprefs.txt";
-        static Dictionary<string, int> sValues = load();
+        static string mPath = Environment.GetEnvironmentVariable("PLAYERPREFS") ?? "playerprefs.txt";
+        static Dictionary<string, int> mValues = load();
 
         static Dictionary<string, int> load()
         {
             Dictionary<string, int> values = new Dictionary<string, int>();
-            if (File.Exists(sPath))
-                foreach (string line in File.ReadAllLines(sPath))
+            if (File.Exists(mPath))
+                foreach (string line in File.ReadAllLines(mPath))
                 {
                     int pos = line.LastIndexOf('=');
                     values[line.Substring(0, pos)] = int.Parse(line.Substring(pos + 1));
@@ -86,17 +86,17 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue)
         {
             int value;
-            return sValues.TryGetValue(key, out value) ? value : defaultValue;
+            return mValues.TryGetValue(key, out value) ? value : defaultValue;
         }
 
-        public static void SetInt(string key, int value) { sValues[key] = value; }
+        public static void SetInt(string key, int value) { mValues[key] = value; }
 
         public static void Save()
         {
             List<string> lines = new List<string>();
-            foreach (KeyValuePair<string, int> pair in sValues)
+            foreach (KeyValuePair<string, int> pair in mValues)
                 lines.Add(pair.Key + "=" + pair.Value);
-            File.WriteAllLines(sPath, lines);
+            File.WriteAllLines(mPath, lines);
         }
     }
 

@@ -49,36 +49,36 @@ namespace UnityEngine
             public double percentCompleted { get; set; }
         }
 
-        static Player sPlayer = new Player();
-        static Dictionary<string, long> sScores = new Dictionary<string, long>();
-        static Dictionary<string, double> sAchievements = new Dictionary<string, double>();
+        static Player mPlayer = new Player();
+        static Dictionary<string, long> mScores = new Dictionary<string, long>();
+        static Dictionary<string, double> mAchievements = new Dictionary<string, double>();
 
-        public static ILocalUser localUser { get { return sPlayer; } }
+        public static ILocalUser localUser { get { return mPlayer; } }
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
-            if (sPlayer.authenticated)
-                sScores[board] = score;
-            callback(sPlayer.authenticated);
+            if (mPlayer.authenticated)
+                mScores[board] = score;
+            callback(mPlayer.authenticated);
         }
 
         public static void LoadScores(string board, Action<IScore[]> callback)
         {
             long score;
-            callback(sScores.TryGetValue(board, out score) ? new IScore[] { new Entry { userID = sPlayer.id, value = score } } : new IScore[0]);
+            callback(mScores.TryGetValue(board, out score) ? new IScore[] { new Entry { userID = mPlayer.id, value = score } } : new IScore[0]);
         }
 
         public static void ReportProgress(string id, double progress, Action<bool> callback)
         {
-            if (sPlayer.authenticated)
-                sAchievements[id] = progress;
-            callback(sPlayer.authenticated);
+            if (mPlayer.authenticated)
+                mAchievements[id] = progress;
+            callback(mPlayer.authenticated);
         }
 
         public static void LoadAchievements(Action<IAchievement[]> callback)
         {
             List<IAchievement> all = new List<IAchievement>();
-            foreach (KeyValuePair<string, double> a in sAchievements)
+            foreach (KeyValuePair<string, double> a in mAchievements)
                 all.Add(new Entry { id = a.Key, percentCompleted = a.Value });
             callback(all.ToArray());
         }
@@ -86,7 +86,7 @@ namespace UnityEngine
         public static void ShowAchievementsUI()
         {
             List<string> all = new List<string>();
-            foreach (KeyValuePair<string, double> a in sAchievements)
+            foreach (KeyValuePair<string, double> a in mAchievements)
                 all.Add(a.Key + " " + a.Value + "%");
             Console.WriteLine("score server: achievements " + (all.Count > 0 ? string.Join(", ", all) : "none"));
         }
@@ -94,7 +94,7 @@ namespace UnityEngine
         public static void ShowLeaderboardUI()
         {
             List<string> all = new List<string>();
-            foreach (KeyValuePair<string, long> s in sScores)
+            foreach (KeyValuePair<string, long> s in mScores)
                 all.Add(s.Key + " " + s.Value);
             Console.WriteLine("score server: leaderboard " + (all.Count > 0 ? string.Join(", ", all) : "empty"));
         }
