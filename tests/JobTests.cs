@@ -149,6 +149,7 @@ public class JobTests : Play
         Player.Swipe(100, 300, 100, 700);
         Assert.Null(find("WaveComplete(Clone)"));
         Player.Swipe(320, 300, 320, 660);
+        run(0.1f);
         Assert.Equal(100, game.getTotalPoints());
         Assert.Equal("perfect", text("statusText(Clone)"));
         Assert.Equal("+100", text("pointsLabel"));
