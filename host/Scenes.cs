@@ -97,6 +97,10 @@ public static class Scenes
     {
         tk2dUIItem item = add<tk2dUIItem>(sprite<tk2dSprite>(name, parent, x, y, 120, 60).gameObject);
         add<BoxCollider>(item.gameObject).size = new Vector3(120, 60, 0);
+        UIButtonPress press = add<UIButtonPress>(item.gameObject);
+        press.uiItem = item;
+        press._buttonUpSprite = name;
+        press._buttonDownSprite = name + "_down";
         return item;
     }
 
@@ -256,9 +260,12 @@ public static class Scenes
     {
         GameObject go = new GameObject("StretchableButton");
         StretchableButton b = add<StretchableButton>(go);
-        add<tk2dUIItem>(go);
+        tk2dUIItem item = add<tk2dUIItem>(go);
         add<BoxCollider>(go);
         b.Content = obj("Content", go.transform, 0, 0);
+        UIButtonPressOffset press = add<UIButtonPressOffset>(b.Content);
+        press.uiItem = item;
+        press._downOffset = new Vector3(0, -4, 0);
         b.Background = sliced("Background", b.Content.transform, 0, 0, 100, 60);
         b.Text = label("Text", b.Content.transform, 0, 0, "");
         return go;
@@ -354,7 +361,7 @@ public static class Scenes
 
     static GameObject gameOverMenu()
     {
-        GameOverController m = menu<GameOverController>("GameOverMenu", "home", "restart");
+        GameOverController m = menu<GameOverController>("GameOverMenu", "home", "restart", "leaderboards", "achievements");
         Transform t = m.transform;
         m._scoreLabel = label("scoreLabel", t, 0, 300, "");
         m._hiscoreLabel = label("hiscoreLabel", t, 0, 250, "");

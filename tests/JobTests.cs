@@ -130,6 +130,35 @@ public class JobTests : Play
     }
 
     [Fact]
+    public void ButtonsLookPressedWhileDownAndGameOverReachesTheScoreServer()
+    {
+        toMain("ads_enabled=0", "SavedRateCount=6");
+        Transform content = find("1").transform.Find("Content");
+        Vector3 rest = content.localPosition, down = rest;
+        find("1").GetComponent<tk2dUIItem>().OnDown += () => down = content.localPosition;
+        tap("1");
+        Assert.True(down.y < rest.y);
+        Assert.Equal(rest, content.localPosition);
+        run(1);
+        tk2dSprite play = find("playButton").GetComponent<tk2dSprite>();
+        string pressed = null;
+        play.GetComponent<tk2dUIItem>().OnDown += () => pressed = play.spriteName;
+        tap("playButton");
+        Assert.Equal("playButton_down", pressed);
+        Assert.Equal("playButton", play.spriteName);
+        run(1);
+        tap("close");
+        run(25);
+        tap("continue");
+        run(1);
+        tap("close");
+        run(8);
+        said();
+        tap("leaderboards");
+        Assert.Contains("score server: leaderboard", said());
+    }
+
+    [Fact]
     public void J4_ARoundCutsTheShapeScoresItAndBringsTheNextWave()
     {
         toMain();
