@@ -185,10 +185,7 @@ public class JobTests : Play
         Assert.Equal("+5", text("timeLabel"));
         Assert.Contains(find("pan").GetComponentsInChildren<MeshRenderer>(), r => r.sharedMaterial.name == "edge_material");
         Assert.Contains(find("pan").GetComponentsInChildren<MeshRenderer>(), r => r.sharedMaterial.name == "edge_outside_material");
-        int sum = 0;
-        foreach (SpriteMesh m in find("pan").GetComponentsInChildren<SpriteMesh>())
-            sum += int.Parse(m.transform.Find("percentage").GetComponent<tk2dTextMesh>().text.TrimEnd('%'));
-        Assert.Equal(100, sum);
+        Assert.Equal(100, percentages());
         run(4);
         Assert.Equal(2, game.getWaveCount());
         Assert.Equal("2", text("waveCountLabel"));

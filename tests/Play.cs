@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -76,6 +77,13 @@ public abstract class Play
             if (all[i].name == name && all[i].activeInHierarchy)
                 return all[i];
         return null;
+    }
+
+    // The sum of the percentage labels of the pieces on the pan.
+    protected static int percentages()
+    {
+        return find("pan").GetComponentsInChildren<SpriteMesh>().Where(m => m.transform.Find("percentage") != null)
+            .Sum(m => int.Parse(m.transform.Find("percentage").GetComponent<tk2dTextMesh>().text.TrimEnd('%')));
     }
 
     protected static string text(string name) { return find(name).GetComponent<tk2dTextMesh>().text; }

@@ -47,12 +47,6 @@ public class RuleTests : Play
         Assert.Equal(whole / 2, meshes.getMeshAt(0).getArea(), 400f);
     }
 
-    static int percentages()
-    {
-        return find("pan").GetComponentsInChildren<SpriteMesh>().Where(m => m.transform.Find("percentage") != null)
-            .Sum(m => int.Parse(m.transform.Find("percentage").GetComponent<tk2dTextMesh>().text.TrimEnd('%')));
-    }
-
     [Fact]
     public void CutsAreRatedByTheLargestPieceAndTheLabelsAddUpTo100()
     {
