@@ -413,7 +413,7 @@ public class GameController : MonoBehaviour
                 points = Mathf.FloorToInt(_points46 * a + _points50 * (1.0f - a));
                 time = Mathf.FloorToInt(_time46 * a + _time50 * (1.0f - a));
 
-                if (max == 50)
+                if (v == 0)
                 {
                     statusText = "status_perfect";
                 }
@@ -697,6 +697,8 @@ public class GameController : MonoBehaviour
             return;
 
         mPressed = false;
+        // The markers are moved to the release point first, so the cut follows the drawn line.
+        updateSelection(screenPos);
 
         Ray r = Camera.main.ScreenPointToRay(screenPos);
 

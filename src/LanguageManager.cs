@@ -44,6 +44,8 @@ public class LanguageManager
 		string line = null;
 		while ((line = reader.ReadLine()) != null) {
 			int pos = line.IndexOf(':');
+			if (pos < 0)
+				continue;
 			string tag = line.Substring(0, pos);
 			string text = line.Substring(pos + 1);
 			mEntries[tag] = text;

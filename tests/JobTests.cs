@@ -17,6 +17,10 @@ public class JobTests : Play
         string[] trophies = find("content").GetComponentsInChildren<TrophyItem>().Select(t => t._levelLabel.text).ToArray();
         Assert.Equal(new[] { "1", "5", "??", "??", "??", "??" }, trophies);
         Assert.Equal(4, ProductsManager.getInstance().getProductCount(ProductsManager.TimePack_1));
+        // A blank line and a line without a colon are skipped.
+        Engine.RegisterAsset("languages/English", () => new TextAsset("yes:yes\n\nno colon\nok:ok"));
+        LanguageManager.getInstance().setLanguage(SystemLanguage.English);
+        Assert.Equal("ok", LanguageManager.getInstance().getText("ok"));
     }
 
     [Fact]
@@ -191,6 +195,12 @@ public class JobTests : Play
         Assert.Equal("2", text("waveCountLabel"));
         // The second shape: a square with a smaller one on top.
         Assert.Equal(2, find("pan").GetComponentsInChildren<SpriteMesh>().Length);
+        // A flick, released in the frame after the press, cuts along the line from press to release.
+        Input.SetTouch(new Vector3(320, 300, 0), true);
+        Engine.Frame();
+        Input.SetTouch(new Vector3(320, 700, 0), false);
+        Engine.Frame();
+        Assert.Equal("perfect", text("statusText(Clone)"));
 
         restart();
         run(6);
