@@ -85,11 +85,13 @@ public partial class SpriteMesh : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Mirrors every point's y about the bounding-box centre. createMesh mirrors y back when
-	/// computing UVs, so the texture is sampled from the unmirrored coordinates.
+	/// On a change of state, mirrors every point's y about the bounding-box centre. createMesh
+	/// mirrors y back when computing UVs, so the texture is sampled from the unmirrored coordinates.
 	/// </summary>
 	public void setFlipped(bool flipped)
 	{
+		if(flipped == mFlipped)
+			return;
 		mFlipped = flipped;
 		mFlipCenter = getPointsCenter(mShapePoints);
 		
@@ -262,8 +264,8 @@ public partial class SpriteMesh : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Adds the areas of the SpriteMesh components below this object to this shape's own signed
-	/// area.
+	/// Adds the areas of the SpriteMesh components directly below this object, each with its own
+	/// children, to this shape's own signed area.
 	/// </summary>
 	public float getArea()
 	{
@@ -271,7 +273,7 @@ public partial class SpriteMesh : MonoBehaviour {
 		
 		SpriteMesh[] sms = GetComponentsInChildren<SpriteMesh>();
 		foreach (SpriteMesh sm in sms) {
-			if(sm != this)
+			if(sm != this && sm.transform.parent == transform)
 				area += sm.getArea();
 		}
 		
@@ -372,9 +374,10 @@ public partial class SpriteMesh : MonoBehaviour {
 			thisLeft = isLeft(startPos, endPos, centroid);
 		}
 		
-		// Every other SpriteMesh below this one is cut too. Each result is then parented to this
-		// shape or to smB, depending on which side of the line its centroid falls.
-		SpriteMesh[] sms = GetComponentsInChildren<SpriteMesh>();
+		// Every SpriteMesh directly below this one is cut too, and cuts its own children. Each result
+		// is then parented to this shape or to smB, depending on which side of the line its centroid
+		// falls.
+		SpriteMesh[] sms = System.Array.FindAll(GetComponentsInChildren<SpriteMesh>(), s => s.transform.parent == transform);
 		foreach (SpriteMesh sm in sms) {
 			if(sm == this || sm == smB)
 				continue;
@@ -563,7 +566,7 @@ public partial class SpriteMesh : MonoBehaviour {
 		
 		SpriteMesh[] sms = GetComponentsInChildren<SpriteMesh>();
 		foreach (SpriteMesh sm in sms) {
-			if(sm == this)
+			if(sm == this || sm.transform.parent != transform)
 				continue;
 			sm.getAreaAndCentroid(list);
 		}

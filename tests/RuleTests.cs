@@ -45,6 +45,25 @@ public class RuleTests : Play
         Assert.Equal(2, meshes.getMeshCount());
         Assert.Equal(whole, meshes.getTotalArea(), 1f);
         Assert.Equal(whole / 2, meshes.getMeshAt(0).getArea(), 400f);
+
+        // Three squares nested as sprite, child and grandchild: each counts once and is cut once.
+        GameObject[] squares = new GameObject[3];
+        for (int i = 0; i < 3; ++i)
+        {
+            squares[i] = (GameObject)Object.Instantiate(((GameObject)Resources.Load("shapes")).transform.GetChild(0).gameObject);
+            squares[i].transform.position = new Vector3(-1000, 0, 0);
+            if (i > 0)
+                squares[i].transform.parent = squares[i - 1].transform;
+        }
+        SpriteMesh nested = game.createSpriteMesh(squares[0].GetComponent<tk2dSprite>(), squares[0]);
+        game.createMeshHierarchy(squares[0], nested);
+        MeshManager nestedMeshes = new MeshManager(squares[0]);
+        nestedMeshes.addSpriteMesh(nested);
+        Assert.Equal(3 * whole, nestedMeshes.getTotalArea(), 3f);
+        Assert.InRange(nested.getCentroid().x, -5, 5);
+        Assert.True(nestedMeshes.cut(new Vector3(-1100, -200, 0), new Vector3(-900, 200, 0)));
+        Assert.Equal(3 * whole, nestedMeshes.getTotalArea(), 3f);
+        Assert.Equal(6, nested.GetComponentsInChildren<SpriteMesh>().Length + nestedMeshes.getMeshAt(1).GetComponentsInChildren<SpriteMesh>().Length);
     }
 
     [Fact]
