@@ -27,6 +27,7 @@ public class MessageBox : MonoBehaviour {
 	private GameObject mFadeObject;
 	private int mButtonIndex = -1;	// the button pressed
 	private Action mCloseCallback;
+	private bool mLeaving = false;	// set once the closing animation has started
 	
 	public static MessageBox Create(string text) {
 		GameObject go = (GameObject)Instantiate(Resources.Load("MessageBox"));
@@ -130,6 +131,8 @@ public class MessageBox : MonoBehaviour {
 	}
 
 	private void OnBackPressed() {
+		if (mLeaving)
+			return;
 		mButtonIndex = -1;
 		leave();
 	}
@@ -160,6 +163,7 @@ public class MessageBox : MonoBehaviour {
 	}
 	
 	private void leave() {
+		mLeaving = true;
 		tk2dUIItem[] items = GetComponentsInChildren<tk2dUIItem>();
 		foreach (tk2dUIItem item in items) {
 			item.enabled = false;
