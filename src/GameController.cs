@@ -210,15 +210,15 @@ public class GameController : MonoBehaviour
                 mPlayedPanSound = true;
             }
 
-            Vector3 newPositio = _pan.transform.position;
-            newPositio.y = 
-                Mathf.SmoothStep(newPositio.y,
+            Vector3 leavingPosition = _pan.transform.position;
+            leavingPosition.y = 
+                Mathf.SmoothStep(leavingPosition.y,
                                  mPanHiddenPosition.y,
                                  Mathf.Clamp01(mPanCurrMoveTime / _panMoveTime));
-            _pan.transform.position = newPositio;
-            float diff_ = _pan.transform.position.y - mPanHiddenPosition.y;
+            _pan.transform.position = leavingPosition;
+            float leavingDiff = _pan.transform.position.y - mPanHiddenPosition.y;
 
-            if (Mathf.Approximately(diff_, 0.0f))
+            if (Mathf.Approximately(leavingDiff, 0.0f))
             {
                 _pan.transform.position = mPanHiddenPosition;
                 onPanLeft();
@@ -525,11 +525,11 @@ public class GameController : MonoBehaviour
             // The child sprite is hidden because the generated mesh takes its place on screen.
             child.SetActive(false);
 
-            SpriteMesh module
+            SpriteMesh childMesh
                 = createSpriteMesh(child.GetComponent<tk2dSprite>(), child);
-            module.transform.parent = parent.transform;
+            childMesh.transform.parent = parent.transform;
 
-            createMeshHierarchy(child, module);
+            createMeshHierarchy(child, childMesh);
         }
     }
 
@@ -729,15 +729,15 @@ public class GameController : MonoBehaviour
         mFirstPoint.z = _startObject.transform.position.z;
         _startObject.transform.position = mFirstPoint;
 
-        Vector3 screenSecondPoint = Camera.main.ScreenToWorldPoint(screenPos);
-        screenSecondPoint.z = _endObject.transform.position.z;
-        _endObject.transform.position = screenSecondPoint;
+        Vector3 secondPoint = Camera.main.ScreenToWorldPoint(screenPos);
+        secondPoint.z = _endObject.transform.position.z;
+        _endObject.transform.position = secondPoint;
 
-        Vector3 middle = _endObject.transform.position - _startObject.transform.position;
+        Vector3 direction = _endObject.transform.position - _startObject.transform.position;
 
-        float dist = middle.magnitude;
+        float dist = direction.magnitude;
 
-        float angle = Mathf.Atan2(middle.y, middle.x) * Mathf.Rad2Deg;
+        float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 
         Vector3 middleVector = (_startObject.transform.position + _endObject.transform.position) * 0.5f;
         // Placed one unit behind the end markers so the line is drawn beneath them.
