@@ -57,8 +57,8 @@ public class MarchingSquares
 		int directionX = 0;		
 		int directionY = 0;
 		
-		int prevPosX = 0;
-		int prevPosY = 0;
+		int prevDirectionX = 0;
+		int prevDirectionY = 0;
 
 		bool done = false;
 		while (!done) {
@@ -95,7 +95,7 @@ public class MarchingSquares
 			case 6:
 				// Case 6 is a saddle. The previous step's direction picks which side to follow, so
 				// the trace does not cross itself.
-				if (prevPosX == 0 && prevPosY == -1) {
+				if (prevDirectionX == 0 && prevDirectionY == -1) {
 					// comming from top going left
 					directionX = -1;
 					directionY = 0;
@@ -106,7 +106,7 @@ public class MarchingSquares
 				}
 				break;
 			case 9:
-				if (prevPosX == 1 && prevPosY == 0) {
+				if (prevDirectionX == 1 && prevDirectionY == 0) {
 					// comming from right going up
 					directionX = 0;
 					directionY = -1;
@@ -123,8 +123,8 @@ public class MarchingSquares
 			
 			stackList.Add (new Vector2 (posX, posY));
 			
-			prevPosX = directionX;
-			prevPosY = directionY;
+			prevDirectionX = directionX;
+			prevDirectionY = directionY;
 			
 			// The trace stops only when it returns to the starting pixel.
 			if (Mathf.Approximately (posX, startingPixel.x) && Mathf.Approximately (posY, startingPixel.y)) {

@@ -578,7 +578,7 @@ public partial class SpriteMesh : MonoBehaviour {
 	/// </summary>
 	private Vector3 getPointsCentroid(PointInfo[] points)
 	{
-		Vector3 cetnroid = Vector3.zero;
+		Vector3 centroid = Vector3.zero;
 		float totalArea = 0;
 		
 		int n = points.Length;
@@ -591,20 +591,20 @@ public partial class SpriteMesh : MonoBehaviour {
 		
 		    float a = (pix * pi1y) - (pi1x * piy);
 		    totalArea += a;
-			cetnroid.x += (pix + pi1x) * a;
-			cetnroid.y += (piy + pi1y) * a;
+			centroid.x += (pix + pi1x) * a;
+			centroid.y += (piy + pi1y) * a;
 		}
 		
 		if(!float.IsNaN(totalArea) && !Mathf.Approximately(totalArea, 0))
 		{
 			totalArea *= 0.5f;
-			cetnroid.x /= 6.0f * totalArea;
-			cetnroid.y /= 6.0f * totalArea;
+			centroid.x /= 6.0f * totalArea;
+			centroid.y /= 6.0f * totalArea;
 			
-			cetnroid += mTextureOffset;
+			centroid += mTextureOffset;
 		}
 		
-		return cetnroid;
+		return centroid;
 	}
 	
 	/// <summary>
