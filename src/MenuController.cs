@@ -80,7 +80,7 @@ public class MenuController : MonoBehaviour
     }
 
     // Helper method to connect pause buttons click events
-    protected void connectButton(string buttonName, System.Action actionName)
+    protected void connectButton(string buttonName, System.Action action)
     {
         // Find only searches direct children, so buttons must sit one level under the menu; absent
         // buttons are skipped, letting each menu carry only the ones it uses.
@@ -90,7 +90,7 @@ public class MenuController : MonoBehaviour
             tk2dUIItem buttonItem = button.GetComponent<tk2dUIItem>();
             if(buttonItem != null)
             {
-                buttonItem.OnClick += actionName;
+                buttonItem.OnClick += action;
             }
         }
     }

@@ -22,12 +22,12 @@ public class SplashController : MonoBehaviour
 
     void Awake() 
     {
-        tk2dSprite _sprite = gameObject.GetComponent<tk2dSprite>();
+        tk2dSprite sprite = gameObject.GetComponent<tk2dSprite>();
 
         // Alpha starts at zero so the logo fades in; the sprite colour is copied because tk2d
         // sprites hold their own colour.
         GetComponent<Renderer>().material.color = new Color(1,1,1,0);
-        _sprite.color = GetComponent<Renderer>().material.color;
+        sprite.color = GetComponent<Renderer>().material.color;
 
         iTween.FadeTo(gameObject, iTween.Hash("alpha", 1.0f, "time", _fadeInTime, "onupdate", "onUpdate"));
         // Second tween is delayed by _displayTime from the start, so with 3 s and a 0.5 s fade-in
@@ -48,10 +48,10 @@ public class SplashController : MonoBehaviour
     }
 
     void onUpdate() {
-        tk2dSprite _sprite = gameObject.GetComponent<tk2dSprite>();
+        tk2dSprite sprite = gameObject.GetComponent<tk2dSprite>();
         // Each tween step copies the material alpha onto the sprite so the tk2d colour follows the
         // fade.
-        _sprite.color = GetComponent<Renderer>().material.color;
+        sprite.color = GetComponent<Renderer>().material.color;
     }
 
     void onFadeOut() 
