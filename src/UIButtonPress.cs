@@ -5,14 +5,14 @@ public class UIButtonPress : tk2dUIBaseItemControl
     public string _buttonUpSprite;
     public string _buttonDownSprite;
     public Vector3 _buttonDownOffset = new Vector3(0f, -0.01f, 0f);
-    private Vector3 _initialPosition;
+    private Vector3 mInitialPosition;
     [SerializeField] private bool useOnReleaseInsteadOfOnUp;
     public bool UseOnReleaseInsteadOfOnUp { get { return useOnReleaseInsteadOfOnUp; } }
     public bool canButtonBeHeldDown = true;
 
     void Awake()
     {
-        _initialPosition = this.transform.localPosition;
+        mInitialPosition = this.transform.localPosition;
     }
     
     void OnEnable()
@@ -53,7 +53,7 @@ public class UIButtonPress : tk2dUIBaseItemControl
         	sliced_sprite.SetSprite(_buttonDownSprite);
         }
         
-        this.transform.localPosition = _initialPosition + _buttonDownOffset;
+        this.transform.localPosition = mInitialPosition + _buttonDownOffset;
     }
     
     private void ButtonUp()
@@ -70,7 +70,7 @@ public class UIButtonPress : tk2dUIBaseItemControl
         	sliced_sprite.SetSprite(_buttonUpSprite);
         }
         
-        this.transform.localPosition = _initialPosition;
+        this.transform.localPosition = mInitialPosition;
     }
 
     /// <summary>

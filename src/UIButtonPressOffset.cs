@@ -3,14 +3,14 @@ using UnityEngine;
 public class UIButtonPressOffset : tk2dUIBaseItemControl 
 {
     public Vector3 _downOffset;
-    private Vector3 _normalPosition;
+    private Vector3 mNormalPosition;
     [SerializeField] private bool useOnReleaseInsteadOfOnUp;
     public bool UseOnReleaseInsteadOfOnUp { get { return useOnReleaseInsteadOfOnUp; } }
     public bool canButtonBeHeldDown = true;
 
     void Awake()
     {
-        _normalPosition = this.transform.localPosition;
+        mNormalPosition = this.transform.localPosition;
     }
     
     void OnEnable()
@@ -39,12 +39,12 @@ public class UIButtonPressOffset : tk2dUIBaseItemControl
 
     private void ButtonDown()
     {
-        this.transform.localPosition = _normalPosition + _downOffset;
+        this.transform.localPosition = mNormalPosition + _downOffset;
     }
     
     private void ButtonUp()
     {
-        this.transform.localPosition = _normalPosition;
+        this.transform.localPosition = mNormalPosition;
     }
 
     /// <summary>
